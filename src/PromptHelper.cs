@@ -1,0 +1,7 @@
+public class PromptHelper
+{
+    /// <summary>
+    /// Static, so the last message set stays until something overwrites it.
+    /// </summary>
+    public static string Msg { get; set; }
+}
