@@ -92,7 +92,7 @@ public class FontDetailView : View
                     hanzi.text = rec.Data.JianTiZi;
                     separatorNum = rec.Data.JianTiZi.Split('-').Length;
                     hanzi.fontSize = CalculateFontSize(separatorNum);
-                    StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server+rec.Data.FanTiImgUrl,vedioControl.SetCover));
+                    StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server+rec.Data.JianTiImgUrl,vedioControl.SetCover));
                     paraphrase.font = fonts[LanguageSettings.CurrentLanguage];
                     paraphrase.text = JsonHelper.Unicode2String(rec.Data.JParaphrase);
                     StartCoroutine(CalculateContentSize());

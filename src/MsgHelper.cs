@@ -35,15 +35,15 @@ public class MsgHelper
     /// <summary>
     /// 验证码为空
     /// </summary>
-    public static readonly string VeriCodeIsEmpty = "1015";
+    public const string VeriCodeIsEmpty = "1015";
     /// <summary>
     /// 验证码已过期
     /// </summary>
-    public static readonly string VeriCodeTimeout = "1016";
+    public const string VeriCodeTimeout = "1016";
     /// <summary>
     /// 手机验证码错误
     /// </summary>
-    public static readonly string VeriCodeError = "1017";
+    public const string VeriCodeError = "1017";
     /// <summary>
     /// 用户不存在请使用手机快捷登陆
     /// </summary>

@@ -7,9 +7,9 @@ using UnityEngine;
 public class UrlHelper
 {
     /// <summary>
-    /// 服务器地址
+    /// 服务器地址 (setting HANZI_SERVER)
     /// </summary>
-    public static readonly string Server = "https://api.example";
+    public static readonly string Server = System.Environment.GetEnvironmentVariable("HANZI_SERVER") ?? "https://api.example";
     /// <summary>
     /// 注册账户
     /// </summary>

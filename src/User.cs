@@ -1,5 +1,4 @@
 using SimpleSQL;
-using UILibs.Tools;
 
 /// <summary>
 /// Read by DBHelper.DynamicQuery in WXManager. Status is compared with "1".

@@ -18,13 +18,18 @@ public class WXManager : MonoBehaviour
     AndroidJavaObject pluginObject = null;
 
     /// <summary>
+    /// WeChat API host (setting WX_API_HOST).
+    /// </summary>
+    static readonly string wxApiHost = System.Environment.GetEnvironmentVariable("WX_API_HOST") ?? "https://api.weixin.qq.com";
+
+    /// <summary>
     /// The placeholders are {0} appid, {1} secret and {2} code.
     /// </summary>
-    readonly string getAccessToken = "https://api.weixin.qq.com/sns/oauth2/access_token?appid={0}&secret={1}&code={2}&grant_type=authorization_code";
+    readonly string getAccessToken = wxApiHost + "/sns/oauth2/access_token?appid={0}&secret={1}&code={2}&grant_type=authorization_code";
     /// <summary>
     /// The placeholders are {0} access token and {1} openid.
     /// </summary>
-    readonly string userInfo = "https://api.weixin.qq.com/sns/userinfo?access_token={0}&openid={1}";
+    readonly string userInfo = wxApiHost + "/sns/userinfo?access_token={0}&openid={1}";
 
     readonly string WX_APPID = "YOUR_WX_APPID";
     readonly string WX_SECRET = "YOUR_WX_SECRET";
