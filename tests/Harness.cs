@@ -26,7 +26,7 @@ public static class Backend
         Url = "http://127.0.0.1:" + port;
     }
 
-    public const int CodeLifetimeSeconds = 5;
+    public const int CodeLifetimeSeconds = 3;
 
     /// <summary>A phone number no test has used yet.</summary>
     public static string NewPhone() { return "137" + (Environment.ProcessId % 10000).ToString("D4") + Interlocked.Increment(ref phones).ToString("D4"); }
