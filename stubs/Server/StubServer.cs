@@ -79,7 +79,6 @@ public class StubServer
     {
         var request = context.Request;
         string path = request.Url.AbsolutePath;
-        log.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery);
         if (path.StartsWith("/img/") && path.EndsWith(".png"))
         {
             Send(context, blankPng, "image/png");
