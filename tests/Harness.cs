@@ -67,9 +67,17 @@ public sealed class Player : IDisposable
     readonly StringBuilder output = new StringBuilder();
     int syncs;
 
+    static readonly List<string> folders = new List<string>();
+
+    static Player()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => folders.ForEach(f => Directory.Delete(f, true));
+    }
+
     public Player(string dataFolder = null, string args = "", string openId = "wx-openid")
     {
-        DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("hanzi-").FullName;
+        if (dataFolder == null) lock (folders) folders.Add(dataFolder = Directory.CreateTempSubdirectory("hanzi-").FullName);
+        DataFolder = dataFolder;
         string root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
         string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
         var info = new ProcessStartInfo("dotnet", Path.Combine(root, "stubs/Player/bin", config, "net10.0/Player.dll") + " " + args)

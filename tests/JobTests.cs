@@ -238,14 +238,14 @@ public class JobTests
     [Fact]
     public void Job15_CharacterDetailShowsTheCharacterAndRaisesItsPlayCount()
     {
-        using var p = new Player(args: "--lang tw");
+        using var p = new Player();
         p.Start();
         var detail = p.Do("click Home/fontLibBtn", "click FontLib/CharacterItem(Clone)#14/itemBtn", "wait 0.5", "show");
-        Assert.Contains("FontDetail/hanzi: \"馬\"", detail);
+        Assert.Contains("FontDetail/hanzi: \"马\"", detail);
         Assert.Contains("FontDetail/paraphrase: \"mǎ：一种家畜。\"", detail);
         Assert.Contains("FontDetail/words: \"马车 小马\"", detail);
         Assert.Contains("FontDetail/1201: \"播放0次\"", detail);
-        Assert.Contains("vedioControl/mediaPlayer: video " + Backend.Url + "/video/fanti/15.mp4", detail);
+        Assert.Contains("vedioControl/mediaPlayer: video " + Backend.Url + "/video/jianti/15.mp4", detail);
         Assert.Contains("vedioControl/vedioRectMaxParent/avProVedioRect", p.Do("click FontDetail/maxBtn", "show"));
         Assert.Contains("FontDetail/1201: \"播放1次\"", p.Do("click FontDetail/minBtn", "click FontDetail/returnBtn", "click FontLib/CharacterItem(Clone)#14/itemBtn", "show"));
     }

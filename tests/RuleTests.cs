@@ -10,7 +10,8 @@ public class RuleTests
 {
     static RuleTests()
     {
-        string folder = Directory.CreateTempSubdirectory("hanzi-rules-").FullName;
+        string folder = Path.Combine(AppContext.BaseDirectory, "rule-tests-db");
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
         foreach (var name in new[] { "StaticDb", "DynamicDb" })
         {
             var go = new GameObject(name) { tag = name };
