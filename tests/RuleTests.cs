@@ -168,7 +168,7 @@ public class RuleTests
     {
         var clip = new SpineSkeletonFlipClip();
         clip.template.flipX = true;
-        var graph = PlayableGraph.Create();
+        var graph = new PlayableGraph();
         var first = ((ScriptPlayable<SpineSkeletonFlipBehaviour>)clip.CreatePlayable(graph, null)).GetBehaviour();
         var second = ((ScriptPlayable<SpineSkeletonFlipBehaviour>)clip.CreatePlayable(graph, null)).GetBehaviour();
         first.flipY = true;

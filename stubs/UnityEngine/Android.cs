@@ -12,13 +12,9 @@ namespace UnityEngine
     {
         internal object target;
 
-        /// <summary>Every call made on a plugin object, e.g. "CallPhone(4008-123-456)".</summary>
-        public static List<string> Calls { get; } = new List<string>();
-
         public void Call(string methodName, params object[] args)
         {
-            Calls.Add(methodName + "(" + string.Join(", ", args.Select(a => a is byte[] b ? "byte[" + b.Length + "]" : a)) + ")");
-            Debug.Log("[Android] " + Calls[Calls.Count - 1]);
+            Debug.Log("[Android] " + methodName + "(" + string.Join(", ", args.Select(a => a is byte[] b ? "byte[" + b.Length + "]" : a)) + ")");
             var method = target.GetType().GetMethod(methodName);
             if (method == null) throw new Exception("java.lang.NoSuchMethodError: " + methodName);
             method.Invoke(target, args);

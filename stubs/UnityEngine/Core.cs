@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's object model: UnityEngine.Object, GameObject, Component, Behaviour,
+// Stand-in for the Unity engine's object model: UnityEngine.Object, GameObject, Component,
 // MonoBehaviour and Transform/RectTransform, with Unity's null semantics, deferred Destroy and
 // Instantiate. Not Unity: the Player drives it through EngineHost.
 using System;
@@ -129,18 +129,12 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool awoken, started;
         internal readonly List<Coroutine> routines = new List<Coroutine>();

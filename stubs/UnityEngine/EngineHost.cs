@@ -35,13 +35,11 @@ namespace UnityEngine
         public static float DeltaTime { get; private set; }
         public static int Frame { get; private set; }
         /// <summary>Real-time limit for one web request before the frame goes on without it.</summary>
-        public static TimeSpan RequestTimeout { get; set; } = TimeSpan.FromSeconds(15);
+        internal static readonly TimeSpan RequestTimeout = TimeSpan.FromSeconds(15);
 
         internal static bool backPressed;
         internal static Vector2? tap;
         internal static bool inGui;
-
-        public static IReadOnlyList<GameObject> Roots { get { return roots; } }
 
         public static IEnumerable<GameObject> AllObjects()
         {
@@ -113,7 +111,7 @@ namespace UnityEngine
 
         private static bool Live(MonoBehaviour mb)
         {
-            return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+            return !mb.destroyed && mb.gameObject.activeInHierarchy;
         }
 
         private static List<MonoBehaviour> ActiveBehaviours()

@@ -51,7 +51,6 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public UnityWebRequest(string url, string method = "GET")
         {
@@ -87,7 +86,6 @@ namespace UnityEngine.Networking
                 }
                 using var cancel = new System.Threading.CancellationTokenSource(EngineHost.RequestTimeout);
                 var response = await client.SendAsync(message, cancel.Token);
-                responseCode = (long)response.StatusCode;
                 byte[] body = await response.Content.ReadAsByteArrayAsync();
                 if (downloadHandler != null)
                 {
@@ -97,7 +95,7 @@ namespace UnityEngine.Networking
                 if (!response.IsSuccessStatusCode)
                 {
                     isHttpError = true;
-                    error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                    error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
             catch (Exception e)

@@ -4,10 +4,7 @@ using System;
 
 namespace UnityEngine.Playables
 {
-    public struct PlayableGraph
-    {
-        public static PlayableGraph Create() { return new PlayableGraph(); }
-    }
+    public struct PlayableGraph { }
 
     public class PlayableBehaviour
     {
@@ -44,7 +41,7 @@ namespace UnityEngine.Playables
 namespace UnityEngine.Timeline
 {
     [Flags]
-    public enum ClipCaps { None = 0, Looping = 1, Extrapolation = 2, ClipIn = 4, SpeedMultiplier = 8, Blending = 16, All = 31 }
+    public enum ClipCaps { None = 0 }
 
     public interface ITimelineClipAsset
     {

@@ -11,7 +11,6 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation { get; internal set; }
-        public bool Loop { get; internal set; }
     }
 
     public class AnimationState
@@ -21,7 +20,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { Animation = animationName, Loop = loop };
+            var entry = new TrackEntry { Animation = animationName };
             if (trackIndex == 0) Current = entry;
             return entry;
         }
@@ -58,7 +57,7 @@ namespace DG.Tweening
 
 namespace RenderHeads.Media.AVProVideo
 {
-    public enum ErrorCode { None = 0, LoadFailed = 100, DecodeFailed = 200 }
+    public enum ErrorCode { None = 0 }
 
     public class MediaPlayerEvent : UnityEvent<MediaPlayer, MediaPlayerEvent.EventType, ErrorCode>
     {
@@ -83,7 +82,7 @@ namespace RenderHeads.Media.AVProVideo
 
     public class MediaPlayer : MonoBehaviour, IMediaControl, IMediaInfo
     {
-        public enum FileLocation { AbsolutePathOrURL, RelativeToProjectFolder, RelativeToStreamingAssetsFolder }
+        public enum FileLocation { AbsolutePathOrURL }
 
         /// <summary>No video is decoded here: an opened video counts as this long.</summary>
         public const float PlaceholderDurationMs = 60000;
@@ -142,16 +141,12 @@ namespace RenderHeads.Media.AVProVideo
 /// <summary>A message a page sends as uniwebview://path?key=value.</summary>
 public class UniWebViewMessage
 {
-    public string RawMessage { get; }
-    public string Scheme { get; }
     public string Path { get; }
     public Dictionary<string, string> Args { get; } = new Dictionary<string, string>();
 
     public UniWebViewMessage(string rawMessage)
     {
-        RawMessage = rawMessage;
         int colon = rawMessage.IndexOf("://", StringComparison.Ordinal);
-        Scheme = colon < 0 ? "" : rawMessage.Substring(0, colon);
         string rest = colon < 0 ? rawMessage : rawMessage.Substring(colon + 3);
         int query = rest.IndexOf('?');
         Path = Uri.UnescapeDataString(query < 0 ? rest : rest.Substring(0, query));
@@ -183,7 +178,6 @@ public class UniWebView : MonoBehaviour
     public float Alpha { get; set; } = 1;
     public string Url { get; private set; }
     public bool Shown { get; private set; }
-    public string LastScript { get; private set; }
 
     public void SetShowSpinnerWhileLoading(bool show) { }
     public void Load(string url) { Url = url; }
@@ -193,7 +187,6 @@ public class UniWebView : MonoBehaviour
 
     public void EvaluateJavaScript(string jsString, Action<string> completionHandler = null)
     {
-        LastScript = jsString;
         Debug.Log("[UniWebView] EvaluateJavaScript " + jsString);
     }
 

@@ -18,7 +18,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
@@ -31,7 +30,6 @@ namespace UnityEngine
             t = Mathf.Clamp(t, 0, 1);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Rect
@@ -78,7 +76,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+    public enum ScreenOrientation { Portrait = 1, Landscape = 3 }
 
     public static class Screen
     {
@@ -190,11 +188,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 
@@ -221,7 +218,6 @@ namespace UnityEngine
         public void Play() { isPlaying = true; paused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
         public void UnPause() { if (paused) { isPlaying = true; paused = false; } }
-        public void Stop() { isPlaying = false; paused = false; }
 
         /// <summary>Plays a clip on a new "One shot audio" object that is destroyed when the clip's length has passed.</summary>
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
