@@ -13,17 +13,28 @@ public static class Backend
 {
     public static readonly string Url;
     static readonly StringBuilder console = new StringBuilder();
+    static readonly string state = Path.Combine(Path.GetTempPath(), "hanzi-server-" + Environment.ProcessId + ".json");
+    static readonly int port;
+    static StubServer server;
     static int phones;
 
     static Backend()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        var server = new StubServer(Path.Combine(AppContext.BaseDirectory, "data.json"), TextWriter.Synchronized(new StringWriter(console)), TimeSpan.FromSeconds(CodeLifetimeSeconds));
-        server.Start(port);
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => File.Delete(state);
+        Restart();
         Url = "http://127.0.0.1:" + port;
+    }
+
+    /// <summary>Stops the server stand-in, if it runs, and starts a new one on the same port and state file.</summary>
+    public static void Restart()
+    {
+        server?.Stop();
+        server = new StubServer(Path.Combine(AppContext.BaseDirectory, "data.json"), TextWriter.Synchronized(new StringWriter(console)), TimeSpan.FromSeconds(CodeLifetimeSeconds), state);
+        server.Start(port);
     }
 
     public const int CodeLifetimeSeconds = 3;

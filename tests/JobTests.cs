@@ -49,6 +49,7 @@ public class JobTests
             first.LogIn(phone, "pw1234");
             folder = first.DataFolder;
         }
+        Backend.Restart();
         using var again = new Player(folder);
         var home = again.Start();
         Assert.Contains("Home/nickName: \"王小明同...\"", home);

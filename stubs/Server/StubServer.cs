@@ -1,7 +1,8 @@
 // Stand-in for the app's backend API (every path of UrlHelper that the scripts call) and for WeChat's
-// /sns/userinfo, on 127.0.0.1. Not the real backend: users, sessions, SMS codes, WeChat bindings and
-// play counts live in memory; courses, characters, messages, set-up texts and the phone number come
-// from data.json. SMS codes are printed on the console instead of being sent.
+// /sns/userinfo, on 127.0.0.1. Not the real backend: users (with their sessions, WeChat bindings and
+// read messages) and play counts are kept in a JSON state file, written when they change and read at
+// start; SMS codes live in memory; courses, characters, messages, set-up texts and the phone number
+// come from data.json. SMS codes are printed on the console instead of being sent.
 using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -25,7 +26,10 @@ public class StubServer
 
     record Code(string Value, DateTime Sent);
 
-    static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    /// <summary>What the server keeps across restarts.</summary>
+    record State(List<User> Users, Dictionary<string, int> Plays);
+
+    static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, IncludeFields = true };
 
     readonly JsonObject data;
     readonly TextWriter log;
@@ -37,14 +41,30 @@ public class StubServer
     readonly Dictionary<string, int> plays = new Dictionary<string, int>();
     readonly Random random = new Random();
     readonly byte[] blankPng;
-    string baseUrl;
+    readonly string stateFile;
+    string baseUrl, savedState;
 
-    public StubServer(string dataFile, TextWriter log, TimeSpan codeLifetime)
+    public StubServer(string dataFile, TextWriter log, TimeSpan codeLifetime, string stateFile = null)
     {
         data = JsonNode.Parse(File.ReadAllText(dataFile)).AsObject();
         blankPng = File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "blank.png"));
         this.log = log;
         this.codeLifetime = codeLifetime;
+        this.stateFile = stateFile;
+        if (stateFile == null || !File.Exists(stateFile)) return;
+        var state = JsonSerializer.Deserialize<State>(File.ReadAllText(stateFile), json);
+        users.AddRange(state.Users);
+        plays = state.Plays;
+    }
+
+    /// <summary>Writes the users and play counts to the state file when they have changed.</summary>
+    void Save()
+    {
+        if (stateFile == null) return;
+        string state = JsonSerializer.Serialize(new State(users, plays), json);
+        if (state == savedState) return;
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(stateFile)));
+        File.WriteAllText(stateFile, savedState = state);
     }
 
     public void Start(int port)
@@ -65,7 +85,11 @@ public class StubServer
             HttpListenerContext context;
             try { context = listener.GetContext(); }
             catch (Exception) { return; }
-            try { Handle(context); }
+            try
+            {
+                Handle(context);
+                Save();
+            }
             catch (Exception e)
             {
                 log.WriteLine("error: " + e.Message);
