@@ -128,25 +128,25 @@ public class FontDetailView : View
                     hanzi.fontSize = CalculateFontSize(separatorNum);
                     StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server+rec.Data.FanTiImgUrl,vedioControl.SetCover));
                     paraphrase.font = fonts[LanguageSettings.CurrentLanguage];
-                    paraphrase.text = JsonHelper.Unicode2String(rec.Data.JParaphrase);
+                    paraphrase.text = JsonHelper.Unicode2String(rec.Data.FParaphrase);
                     StartCoroutine(CalculateContentSize());
                     words.font = fonts[LanguageSettings.CurrentLanguage];
-                    if (string.IsNullOrEmpty(rec.Data.JianTiCiYu))
+                    if (string.IsNullOrEmpty(rec.Data.FanTiCiYu))
                     {
                         words.text = string.Empty;
                     }
                     else
                     {
-                        words.text = rec.Data.JianTiCiYu.Replace('，', ' ');
+                        words.text = rec.Data.FanTiCiYu.Replace('，', ' ');
                     }
                     Synonym.font = fonts[LanguageSettings.CurrentLanguage];
-                    if (string.IsNullOrEmpty(rec.Data.JianTiJinYiCi))
+                    if (string.IsNullOrEmpty(rec.Data.FanTiJinCi))
                     {
                         Synonym.text = string.Empty;
                     }
                     else
                     {
-                        Synonym.text = rec.Data.JianTiJinYiCi.Replace('，', ' ');
+                        Synonym.text = rec.Data.FanTiJinCi.Replace('，', ' ');
                     }
                     if (!string.IsNullOrEmpty(rec.Data.FanTiShiPin))
                     {
@@ -162,25 +162,25 @@ public class FontDetailView : View
                     hanzi.fontSize = CalculateFontSize(separatorNum);
                     StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server+rec.Data.FanTiImgUrl,vedioControl.SetCover));
                     paraphrase.font = fonts[LanguageSettings.CurrentLanguage];
-                    paraphrase.text = JsonHelper.Unicode2String(rec.Data.JParaphrase);
+                    paraphrase.text = JsonHelper.Unicode2String(rec.Data.YParaphrase);
                     StartCoroutine(CalculateContentSize());
                     words.font = fonts[LanguageSettings.CurrentLanguage];
-                    if (string.IsNullOrEmpty(rec.Data.JianTiCiYu))
+                    if (string.IsNullOrEmpty(rec.Data.FanTiCiYu))
                     {
                         words.text = string.Empty;
                     }
                     else
                     {
-                        words.text = rec.Data.JianTiCiYu.Replace('，', ' ');
+                        words.text = rec.Data.FanTiCiYu.Replace('，', ' ');
                     }
                     Synonym.font = fonts[LanguageSettings.CurrentLanguage];
-                    if (string.IsNullOrEmpty(rec.Data.JianTiJinYiCi))
+                    if (string.IsNullOrEmpty(rec.Data.FanTiJinCi))
                     {
                         Synonym.text = string.Empty;
                     }
                     else
                     {
-                        Synonym.text = rec.Data.JianTiJinYiCi.Replace('，', ' ');
+                        Synonym.text = rec.Data.FanTiJinCi.Replace('，', ' ');
                     }
                     if (!string.IsNullOrEmpty(rec.Data.FanTiShiPin))
                     {

@@ -105,7 +105,7 @@ public class MessageView : View
         {
             for (int i = 0; i < rec.Data.Count; i++)    // 根据返回数据条目创建消息
             {
-                // Languages 0 and 2 read Content and language 1 reads YContent. Entries with empty
+                // Languages 0, 1 and 2 read Content, YContent and FContent. Entries with empty
                 // text for the active language are skipped.
                 switch (LanguageSettings.CurrentLanguage)
                 {
@@ -124,7 +124,7 @@ public class MessageView : View
                         }
                         break;
                     case 2:
-                        if (!string.IsNullOrEmpty(rec.Data[i].Content))
+                        if (!string.IsNullOrEmpty(rec.Data[i].FContent))
                         {
                             Instantiate(messageItem, systemMessageParent).GetComponent<MessageItem>().
                                 Set(rec.Data[i], false);

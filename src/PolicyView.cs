@@ -71,7 +71,7 @@ public class PolicyView : View
         // Only a Success message replaces the content. Otherwise the earlier text stays.
         if (rec.Message == MsgHelper.Success)    //判断是否成功
         {
-            // Languages 0 and 2 show Content and language 1 shows YContent. Other values leave the
+            // Languages 0, 1 and 2 show Content, YContent and FContent. Other values leave the
             // text unchanged.
             switch (LanguageSettings.CurrentLanguage)
             {
@@ -82,7 +82,7 @@ public class PolicyView : View
                     content.text = rec.Data.YContent;    // 显示数据
                     break;
                 case 2:
-                    content.text = rec.Data.Content;    // 显示数据
+                    content.text = rec.Data.FContent;    // 显示数据
                     break;
             }
         }

@@ -70,7 +70,7 @@ public class ServiceView : View
                     content.text = recSuccess.Data.YContent;
                     break;
                 case 2:
-                    content.text = recSuccess.Data.Content;
+                    content.text = recSuccess.Data.FContent;
                     break;
             }
         }

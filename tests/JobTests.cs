@@ -369,6 +369,25 @@ public class JobTests
     }
 
     [Fact]
+    public void TraditionalAndEnglishReadTheirOwnFields()
+    {
+        using (var tw = new Player(args: "--lang tw"))
+        {
+            tw.Start();
+            var detail = tw.Do("click Home/fontLibBtn", "click FontLib/CharacterItem(Clone)#20/itemBtn", "wait 0.5", "show");
+            Assert.Contains("FontDetail/paraphrase: \"xué：學習。\"", detail);
+            Assert.Contains("FontDetail/words: \"學生 上學\"", detail);
+            Assert.Contains("FontDetail/Synonym: \"習\"", detail);
+            tw.Do("click FontDetail/returnBtn", "click FontLib/returnBtn", "click Home/avatarBtn", "click LoginPrompt/goLoginBtn", "click Login/createAccountBtn");
+            Assert.Contains("Service/content: \"服務協議與版權聲明：本應用的課程內容受版權保護。\"", tw.Do("click Register/serviceBtn", "show"));
+            Assert.Contains("Policy/content: \"隱私政策：我們只保存登錄所需的信息。\"", tw.Do("back", "click Register/privacyBtn", "show"));
+        }
+        using var en = new Player(args: "--lang en");
+        en.Start();
+        Assert.Contains("FontDetail/paraphrase: \"xué: learn; study.\"", en.Do("click Home/fontLibBtn", "click FontLib/CharacterItem(Clone)#20/itemBtn", "wait 0.5", "show"));
+    }
+
+    [Fact]
     public void Job25_PromptsTimeOutAndTheBackKeyClosesTheTopView()
     {
         using var p = LoggedIn(out _);
