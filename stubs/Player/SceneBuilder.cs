@@ -176,6 +176,7 @@ public class SceneBuilder
         string name = field.Name;
         if (shared.TryGetValue(name, out var found) && type.IsInstanceOfType(found)) return found;
         if (type == typeof(ViewIndex)) return Enum.Parse<ViewIndex>(owner);
+        if (owner == "vedioControl" && name == "closeBtn") return null; // the detail page's player has no close button
         if (type == typeof(Font[])) return fonts;
         if (type == typeof(int) && name == "itemSize") return 100;
         if (type == typeof(TextExtra[]))
