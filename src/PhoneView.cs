@@ -73,8 +73,8 @@ public class PhoneView : View
     /// </summary>
     private void ClickConfirmBtn()
     {
-        // Passes the whole displayed text, as formatted in the response callback.
-        AndroidManager.Instance.CallPhone(phone.text.text);  // 拨打电话
+        // Passes the bare number that the response callback stored.
+        AndroidManager.Instance.CallPhone(phoneNumber);  // 拨打电话
     }
 
     /// <summary>
@@ -96,6 +96,7 @@ public class PhoneView : View
         {
             // The language text is a format string whose {0} receives the number returned by the
             // server.
+            phoneNumber = rec.Data.Phone;
             phone.text.text = string.Format(LanguageSettings.GetText(phone.text.name), rec.Data.Phone);
             phone.text.fontSize = phone.fontSize[LanguageSettings.CurrentLanguage];
         }

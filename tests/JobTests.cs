@@ -357,7 +357,7 @@ public class JobTests
     {
         using var p = LoggedIn(out _, args: "--lang en");
         Assert.Contains("Phone/1404: \"Hotline: 400-800-1234\"", p.Do("click Home/avatarBtn", "click PersonalCenter/callBtn", "show"));
-        Assert.Contains("[Android] CallPhone(Hotline: 400-800-1234)", p.Do("click Phone/confirmBtn"));
+        Assert.Contains("[Android] CallPhone(400-800-1234)", p.Do("click Phone/confirmBtn"));
     }
 
     [Fact]
