@@ -192,7 +192,7 @@ public class PostDataHelper
         {
             userName = userName,
             pwd = pwd,
-            deviceToken = "",
+            deviceToken = deviceToken,
             deviceType = deviceType,
             YuYan = lang
         };

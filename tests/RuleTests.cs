@@ -112,7 +112,7 @@ public class RuleTests
             new[] { 1, 2, 3, 4, 5, 11 }.Select(id => DBHelper.DynamicQuery<User>(id).Status));
         PostDataHelper.Login = null;
         LoginStatus.RestoreLogin();
-        Assert.Equal("13800000000/pw1", PostDataHelper.Login.userName + "/" + PostDataHelper.Login.pwd);
+        Assert.Equal("13800000000/pw1/" + SystemInfo.deviceUniqueIdentifier, PostDataHelper.Login.userName + "/" + PostDataHelper.Login.pwd + "/" + PostDataHelper.Login.deviceToken);
 
         LoginStatus.ThirdPartyLoginSuccess(LoginTypeStr.WeChat, "6", "微信名", "wx.png", "13800000001", "openid-1");
         Assert.Equal(new[] { "3", "1", "openid-1", "微信名" }, new[] { 1, 5, 10, 12 }.Select(id => DBHelper.DynamicQuery<User>(id).Status));
