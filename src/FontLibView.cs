@@ -182,6 +182,9 @@ public class FontLibView : View
                     Instantiate(characterItem, characterItemParent).GetComponent<CharacterItem>().Set(rec.Data[i]);
                 }
 
+                RectTransform rect = characterItemParent.GetComponent<RectTransform>() as RectTransform;
+                rect.sizeDelta = new Vector2(rect.sizeDelta.x, itemSize * Mathf.CeilToInt(characterItemParent.childCount / 3f));
+
                 pageIndex++;
 
                 StartCoroutine(CanRefresh());

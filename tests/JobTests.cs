@@ -229,6 +229,7 @@ public class JobTests
         Assert.Contains("FontLib/curPrompt/promptText: \"加载中...\"", p.Do("slide FontLib/scrollbar 0", "show"));
         var more = p.Do("wait 0.6", "show");
         Assert.Contains("CharacterItem(Clone)#35/hanzi: \"白\"", more);
+        Assert.Contains("FontLib/characterItemParent: height=1200", more);
         Assert.Contains("FontLib/curPrompt/promptText: \"已经到底了\"", p.Do("wait 0.6", "show"));
         var found = p.Do("type FontLib/searchCondition 水", "click FontLib/searchBtn", "show");
         Assert.Contains("CharacterItem(Clone)/hanzi: \"水\"", found);

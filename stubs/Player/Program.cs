@@ -128,7 +128,7 @@ public static class Program
 
     static IEnumerable<GameObject> Descendants(GameObject go) { return Children(go).SelectMany(c => new[] { c }.Concat(Descendants(c))); }
 
-    /// <summary>Prints the active screens with their texts, inputs, toggles and images, then web views and audio.</summary>
+    /// <summary>Prints the active screens with their texts, inputs, toggles, images and set heights, then web views and audio.</summary>
     static void Show()
     {
         foreach (var view in EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.GetComponent<View>() != null))
@@ -169,6 +169,7 @@ public static class Program
         if (go.GetComponent<Toggle>() is Toggle toggle) parts.Add(toggle.isOn ? "(on)" : "(off)");
         if (go.GetComponent<ValueControl>() is ValueControl bar) parts.Add("=" + bar.value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
         if (go.GetComponent<Button>() != null) parts.Add("<button>");
+        if (go.transform.sizeDelta.y != 0) parts.Add("height=" + go.transform.sizeDelta.y);
         if (go.GetComponent<Image>() is Image image)
             parts.Add(image.sprite == null ? "<no image>" : "<image " + image.sprite.name + " " + image.sprite.texture.width + "x" + image.sprite.texture.height + ">");
         if (go.GetComponent<Spine.Unity.SkeletonGraphic>() is Spine.Unity.SkeletonGraphic spine && spine.AnimationState.Current != null)
