@@ -21,7 +21,7 @@ public class HttpHelper
         byte[] postBytes = Encoding.UTF8.GetBytes(text);
 
         //初始化UnityWebRequest
-        UnityWebRequest request = new UnityWebRequest(url, "POST");
+        using UnityWebRequest request = new UnityWebRequest(url, "POST");
         request.uploadHandler = new UploadHandlerRaw(postBytes);
         request.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
         request.downloadHandler = new DownloadHandlerBuffer();
@@ -45,7 +45,7 @@ public class HttpHelper
 
     public static IEnumerator SendRequest(string url, Action<string> callback = null)
     {
-        UnityWebRequest www = UnityWebRequest.Get(url);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         View.OpenViewNoStack(ViewIndex.Wait);
         yield return www.SendWebRequest();
         View.CloseViewNoStack(ViewIndex.Wait);
@@ -63,7 +63,7 @@ public class HttpHelper
 
     public static IEnumerator GetSprite(string url, Action<Sprite> callback = null)
     {
-        UnityWebRequest request = new UnityWebRequest(url);
+        using UnityWebRequest request = new UnityWebRequest(url);
         // Passing true keeps the texture readable from script.
         DownloadHandlerTexture downloadHandlerTex = new DownloadHandlerTexture(true);
         request.downloadHandler = downloadHandlerTex;
@@ -74,8 +74,7 @@ public class HttpHelper
         }
         else
         {
-            Texture2D tex = new Texture2D(157, 157);
-            tex = downloadHandlerTex.texture;
+            Texture2D tex = downloadHandlerTex.texture;
             Sprite sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
             callback?.Invoke(sprite);
@@ -84,7 +83,7 @@ public class HttpHelper
 
     public static IEnumerator GetTexture(string url, Action<byte[]> callback = null)
     {
-        UnityWebRequest request = new UnityWebRequest(url);
+        using UnityWebRequest request = new UnityWebRequest(url);
         // The texture must be readable, which is why true is passed, because EncodeToPNG reads its
         // pixels.
         DownloadHandlerTexture downloadHandlerTex = new DownloadHandlerTexture(true);
@@ -96,8 +95,9 @@ public class HttpHelper
         }
         else
         {
-            Texture2D tex = new Texture2D(150, 150);
-            byte[] bytes = downloadHandlerTex.texture.EncodeToPNG();
+            Texture2D tex = downloadHandlerTex.texture;
+            byte[] bytes = tex.EncodeToPNG();
+            Texture2D.Destroy(tex);
 
             callback?.Invoke(bytes);
         }

@@ -39,7 +39,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient client = new HttpClient();
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -64,6 +64,9 @@ namespace UnityEngine.Networking
         }
 
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
+
+        /// <summary>Releases the handlers and the data they hold, as Unity does with the request.</summary>
+        public void Dispose() { uploadHandler = null; downloadHandler = null; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
