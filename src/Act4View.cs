@@ -71,5 +71,7 @@ public class Act4View : View
         AudioSource.PlayClipAtPoint(AudioManager.Instance.act4Aside, transform.position, UserHelper.VolumnValue);
 
         yield return new WaitForSeconds(8f);
+        Close();
+        webController.MiniGameRunStart();
     }
 }

@@ -23,6 +23,7 @@ public class FadePromptView : View
         prompt.font = fonts[LanguageSettings.CurrentLanguage];
         transform.SetAsLastSibling();
         prompt.text = PromptHelper.Msg;
+        StopAllCoroutines();
         StartCoroutine(DelayClose());
     }
 

@@ -93,10 +93,10 @@ public class JsonHelper
         int extraRow = 0;
         for (int i = 0; i < strArray.Length; i++)
         {
-            // Each line adds floor(length / chaCount) rows. With chaCount 10, lines of 25 and 3
-            // characters give 2 + 2 + 0 = 4. A 20-character line counts as 3 rows. A chaCount of 0
-            // throws DivideByZeroException.
-            extraRow += strArray[i].Length / chaCount;
+            // Each line adds a row for every chaCount characters past its first row. With chaCount 10,
+            // lines of 25 and 3 characters give 2 + 2 + 0 = 4. A 20-character line counts as 2 rows.
+            // A chaCount of 0 throws DivideByZeroException.
+            extraRow += System.Math.Max(strArray[i].Length - 1, 0) / chaCount;
         }
         Debug.Log("Rows : " + strArray.Length);
         Debug.Log("extraRows : " + extraRow);

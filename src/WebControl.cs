@@ -125,7 +125,7 @@ public class WebControl : MonoBehaviour
         webView.OnOrientationChanged -= OnOrientationChanged;
         webView.CleanCache();
         GameObject.Destroy(webView);
-        webView = null;
+        this.webView = null;
         if (closedCallback != null)
         {
             closedCallback();

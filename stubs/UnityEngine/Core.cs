@@ -148,6 +148,12 @@ namespace UnityEngine
         {
             if (routine != null) routine.stopped = true;
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var co in routines) co.stopped = true;
+            routines.Clear();
+        }
     }
 
     public class Transform : Component
