@@ -171,11 +171,7 @@ namespace UnityEngine
 
         internal static void StopCoroutinesIn(GameObject go)
         {
-            foreach (var mb in go.components.OfType<MonoBehaviour>())
-            {
-                foreach (var co in mb.routines) co.stopped = true;
-                mb.routines.Clear();
-            }
+            foreach (var mb in go.components.OfType<MonoBehaviour>()) mb.StopAllCoroutines();
             foreach (var child in go.transform.children) StopCoroutinesIn(child.gameObject);
         }
 
