@@ -62,13 +62,13 @@ public class AboutUsView : View
         {
             switch (LanguageSettings.CurrentLanguage)
             {
-                case 0:
+                case (int)EnumLanguage.JianTi:
                     content.text = response.Data.Content;
                     break;
-                case 1:
+                case (int)EnumLanguage.English:
                     content.text = response.Data.YContent;
                     break;
-                case 2:
+                case (int)EnumLanguage.FanTi:
                     content.text = response.Data.FContent;
                     break;
             }

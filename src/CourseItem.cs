@@ -23,13 +23,13 @@ public class CourseItem : MonoBehaviour
         words = wordStocks;
         switch (LanguageSettings.CurrentLanguage)
         {
-            case 0:
+            case (int)EnumLanguage.JianTi:
                 courseName.text = data.MingCheng;
                 break;
-            case 1:
+            case (int)EnumLanguage.English:
                 courseName.text = data.YMingCheng;
                 break;
-            case 2:
+            case (int)EnumLanguage.FanTi:
                 courseName.text = data.FMingCheng;
                 break;
         }

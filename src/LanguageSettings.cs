@@ -47,9 +47,9 @@ public class LanguageSettings
         }
         switch (CurrentLanguage)
         {
-            case 1:
+            case (int)EnumLanguage.English:
                 return row.EN;
-            case 2:
+            case (int)EnumLanguage.FanTi:
                 return row.TW;
             default:
                 return row.CN;

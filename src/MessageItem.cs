@@ -29,9 +29,9 @@ public class MessageItem : MonoBehaviour
     {
         switch (LanguageSettings.CurrentLanguage)
         {
-            case 1:
+            case (int)EnumLanguage.English:
                 return message.YTitle;
-            case 2:
+            case (int)EnumLanguage.FanTi:
                 return message.FTitle;
             default:
                 return message.Title;
@@ -42,9 +42,9 @@ public class MessageItem : MonoBehaviour
     {
         switch (LanguageSettings.CurrentLanguage)
         {
-            case 1:
+            case (int)EnumLanguage.English:
                 return message.YContent;
-            case 2:
+            case (int)EnumLanguage.FanTi:
                 return message.FContent;
             default:
                 return message.Content;

@@ -109,21 +109,21 @@ public class MessageView : View
                 // text for the active language are skipped.
                 switch (LanguageSettings.CurrentLanguage)
                 {
-                    case 0:
+                    case (int)EnumLanguage.JianTi:
                         if (!string.IsNullOrEmpty(rec.Data[i].Content))
                         {
                             Instantiate(messageItem, systemMessageParent).GetComponent<MessageItem>().
                                 Set(rec.Data[i], false);
                         }
                         break;
-                    case 1:
+                    case (int)EnumLanguage.English:
                         if (!string.IsNullOrEmpty(rec.Data[i].YContent))
                         {
                             Instantiate(messageItem, systemMessageParent).GetComponent<MessageItem>().
                                 Set(rec.Data[i], false);
                         }
                         break;
-                    case 2:
+                    case (int)EnumLanguage.FanTi:
                         if (!string.IsNullOrEmpty(rec.Data[i].FContent))
                         {
                             Instantiate(messageItem, systemMessageParent).GetComponent<MessageItem>().
@@ -164,13 +164,13 @@ public class MessageView : View
                 // apart from system items.
                 switch (LanguageSettings.CurrentLanguage)
                 {
-                    case 0:
+                    case (int)EnumLanguage.JianTi:
                         if (!string.IsNullOrEmpty(rec.Data[i].Title))
                         {
                             Instantiate(messageItem, orderMessageParent).GetComponent<MessageItem>().Set(rec.Data[i], true);
                         }
                         break;
-                    case 1:
+                    case (int)EnumLanguage.English:
                         Debug.Log("s");
                         if (!string.IsNullOrEmpty(rec.Data[i].YTitle))
                         {
@@ -178,7 +178,7 @@ public class MessageView : View
                             Instantiate(messageItem, orderMessageParent).GetComponent<MessageItem>().Set(rec.Data[i], true);
                         }
                         break;
-                    case 2:
+                    case (int)EnumLanguage.FanTi:
                         if (!string.IsNullOrEmpty(rec.Data[i].Title))
                         {
                             Instantiate(messageItem, orderMessageParent).GetComponent<MessageItem>().Set(rec.Data[i], true);

@@ -75,13 +75,13 @@ public class PolicyView : View
             // text unchanged.
             switch (LanguageSettings.CurrentLanguage)
             {
-                case 0:
+                case (int)EnumLanguage.JianTi:
                     content.text = rec.Data.Content;    // 显示数据
                     break;
-                case 1:
+                case (int)EnumLanguage.English:
                     content.text = rec.Data.YContent;    // 显示数据
                     break;
-                case 2:
+                case (int)EnumLanguage.FanTi:
                     content.text = rec.Data.FContent;    // 显示数据
                     break;
             }

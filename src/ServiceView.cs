@@ -63,13 +63,13 @@ public class ServiceView : View
             // success, the previous content stays.
             switch (LanguageSettings.CurrentLanguage)
             {
-                case 0:
+                case (int)EnumLanguage.JianTi:
                     content.text = recSuccess.Data.Content;
                     break;
-                case 1:
+                case (int)EnumLanguage.English:
                     content.text = recSuccess.Data.YContent;
                     break;
-                case 2:
+                case (int)EnumLanguage.FanTi:
                     content.text = recSuccess.Data.FContent;
                     break;
             }

@@ -254,7 +254,7 @@ public class VedioView : View
             string url = string.Empty;
             switch (LanguageSettings.CurrentLanguage)
             {
-                case 0:// 简体中文
+                case (int)EnumLanguage.JianTi:
                     if(!string.IsNullOrEmpty(recSuccess.Data.JianTiShiPin))
                     {
                         StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server + recSuccess.Data.JianTiImgUrl, SetCover));
@@ -265,7 +265,7 @@ public class VedioView : View
                         StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
                     }
                     break;
-                case 1:// 台湾繁体
+                case (int)EnumLanguage.English:
                     if (!string.IsNullOrEmpty(recSuccess.Data.FanTiShiPin))
                     {
                         StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server + recSuccess.Data.FanTiImgUrl, SetCover));
@@ -274,7 +274,7 @@ public class VedioView : View
                         StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
                     }
                     break;
-                case 2:// 港台繁体
+                case (int)EnumLanguage.FanTi:
                     if (!string.IsNullOrEmpty(recSuccess.Data.FanTiShiPin))
                     {
                         StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server + recSuccess.Data.FanTiImgUrl, SetCover));
