@@ -128,7 +128,7 @@ public class FontLibView : View
             {
                 noDataImage.SetActive(false);
 
-                RectTransform rect = characterItemParent.GetComponent<RectTransform>() as RectTransform;
+                RectTransform rect = characterItemParent.GetComponent<RectTransform>();
 
                 rect.sizeDelta = new Vector2(rect.sizeDelta.x, itemSize * Mathf.CeilToInt(rec.Data.Count / 3f));
 
@@ -182,7 +182,7 @@ public class FontLibView : View
                     Instantiate(characterItem, characterItemParent).GetComponent<CharacterItem>().Set(rec.Data[i]);
                 }
 
-                RectTransform rect = characterItemParent.GetComponent<RectTransform>() as RectTransform;
+                RectTransform rect = characterItemParent.GetComponent<RectTransform>();
                 rect.sizeDelta = new Vector2(rect.sizeDelta.x, itemSize * Mathf.CeilToInt(characterItemParent.childCount / 3f));
 
                 pageIndex++;

@@ -346,9 +346,7 @@ public class HomeView : View
 
         if (user.Status != LoginTypeStr.Visitor)
         {
-            string imgUrl = UserHelper.HeadImgUrl;
-
-            SetAvatarFromWeb(imgUrl, user.Status);
+            SetAvatarFromWeb(UserHelper.HeadImgUrl, user.Status);
         }
         else
         {

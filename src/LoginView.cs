@@ -100,9 +100,7 @@ public class LoginView : View
         }
         else
         {
-            string regex = RegexHelper.MobileNumber;
-
-            if (!System.Text.RegularExpressions.Regex.IsMatch(account.text, regex))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(account.text, RegexHelper.MobileNumber))
             {
                 StartCoroutine(ShowPrompt("2107"));
             }

@@ -105,8 +105,7 @@ public class PasswordView : View
             return;
         }
 
-        string str = RegexHelper.MobileNumber;  // 读取手机验证正则表达式
-        if (Regex.IsMatch(phoneInput.text, str))    // 匹配手机格式
+        if (Regex.IsMatch(phoneInput.text, RegexHelper.MobileNumber))    // 匹配手机格式
         {
             // 向服务器发送获取短信请求
             PostDataHelper.GenerateGetyzm(phoneInput.text, "findpwd");

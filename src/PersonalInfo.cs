@@ -70,16 +70,11 @@ public class PersonalInfo : View
     private void ClickReturnBtn()
     {
         // 向服务端发送当前昵称
-        string fromWhere = string.Empty;
-
-        // Always "android", whatever the device.
-        fromWhere = "android";
-
         Debug.Log("向服务端发送新的昵称:" + UserHelper.NickName); 
 
         // Sends the cached head image and nickname together, so an unchanged avatar is sent again
-        // as is.
-        PostDataHelper.GenerateUserInfoEdit(UserHelper.HeadImgUrl, UserHelper.NickName, UserHelper.UserID, UserHelper.LastLoginID, fromWhere);
+        // as is. The device type is always "android", whatever the device.
+        PostDataHelper.GenerateUserInfoEdit(UserHelper.HeadImgUrl, UserHelper.NickName, UserHelper.UserID, UserHelper.LastLoginID, "android");
         StartCoroutine(HttpHelper.SendRequest(PostDataHelper.UserInfoEdit, UrlHelper.UserInfoEdit, ResponseCallback));
     }
 

@@ -95,8 +95,7 @@ public class RegisterView : View
             return;
         }
 
-        string regexPhone = RegexHelper.MobileNumber;
-        if (Regex.IsMatch(phoneInput.text, regexPhone))
+        if (Regex.IsMatch(phoneInput.text, RegexHelper.MobileNumber))
         {
             PostDataHelper.GenerateGetyzm(phoneInput.text, "regist");
             StartCoroutine(HttpHelper.SendRequest(PostDataHelper.Getyzm, UrlHelper.Getyzm, SmsResponseCallback));
@@ -117,8 +116,7 @@ public class RegisterView : View
             StartCoroutine(ShowPrompt("2101"));
             return;
         }
-        string regexPhone = RegexHelper.MobileNumber;
-        if (!Regex.IsMatch(phoneInput.text, regexPhone))
+        if (!Regex.IsMatch(phoneInput.text, RegexHelper.MobileNumber))
         {
             StartCoroutine(ShowPrompt("2107"));
             return;

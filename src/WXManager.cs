@@ -108,8 +108,7 @@ public class WXManager : MonoBehaviour
             case "取消支付":
                 break;
             case "分享成功":
-                msg = LanguageSettings.GetText("2529");
-                PromptHelper.Msg = msg;
+                PromptHelper.Msg = LanguageSettings.GetText("2529");
                 View.OpenViewNoStack(ViewIndex.FadePrompt);
                 break;
             case "取消分享":
