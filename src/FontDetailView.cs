@@ -118,7 +118,7 @@ public class FontDetailView : View
                     {
                         path = UrlHelper.Server + rec.Data.JianTiShiPin;
                         PostDataHelper.GenerateZiKuBoFangLiang(rec.Data.Id);
-                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
+                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLiang));
                     }
                     vedioControl.LoadVedio(path);
                     break;
@@ -152,7 +152,7 @@ public class FontDetailView : View
                     {
                         path = UrlHelper.Server + rec.Data.FanTiShiPin;
                         PostDataHelper.GenerateZiKuBoFangLiang(rec.Data.Id);
-                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
+                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLiang));
                     }
                     vedioControl.LoadVedio(path);
                     break;
@@ -186,7 +186,7 @@ public class FontDetailView : View
                     {
                         path = UrlHelper.Server + rec.Data.FanTiShiPin;
                         PostDataHelper.GenerateZiKuBoFangLiang(rec.Data.Id);
-                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
+                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLiang));
                     }
                     vedioControl.LoadVedio(path);
                     break;

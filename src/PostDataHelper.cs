@@ -12,7 +12,7 @@ public class PostDataHelper
     /// Created up front so the getter has an object to fill. Setting KeChengList to null makes the
     /// next read throw.
     /// </summary>
-    private static SendKeChengList kcl = new SendKeChengList();
+    private static SendKeChengList keChengList = new SendKeChengList();
 
     #region 处理发送数据
     public static SendKeChengList KeChengList {
@@ -20,11 +20,11 @@ public class PostDataHelper
             // Every read copies in the current user id and last login id, so a login after
             // GenerateKeChengList still reaches the request. Page and fenlei stay as last
             // generated.
-            kcl.userId = UserHelper.UserID;
-            kcl.lastLoginId = UserHelper.LastLoginID;
-            return kcl;
+            keChengList.userId = UserHelper.UserID;
+            keChengList.lastLoginId = UserHelper.LastLoginID;
+            return keChengList;
         }
-        set { kcl = value; }
+        set { keChengList = value; }
     }
 
     public static SendZiKuList ZiKuList { get; set; }
@@ -46,19 +46,19 @@ public class PostDataHelper
     public static SendUpdateHeadImg UpdateHeadImg { get; set; }
     public static SendGetPumpkin GetPumpkin { get; set; }
     public static SendBindMobile BindMobile { get; set; }
-    public static string ZiKuBoFangLing { get; set; }
+    public static string ZiKuBoFangLiang { get; set; }
 
     /// <summary>
     /// 生成课程列表话语
     /// </summary>
-    /// <param name="courseID"></param>
-    public static void GenerateKeChengList (string courseID)
+    /// <param name="fenlei"></param>
+    public static void GenerateKeChengList (string fenlei)
     {
         // Asks for page 1 with 50 per page. devicetype is always "android", whatever the platform.
         KeChengList = new SendKeChengList
         {
             page = new Page(1,50),
-            fenlei = courseID,
+            fenlei = fenlei,
             userId = UserHelper.UserID,
             lastLoginId = UserHelper.LastLoginID,
             devicetype = "android"
@@ -68,15 +68,15 @@ public class PostDataHelper
     /// <summary>
     /// 生成资库检索列表话语
     /// </summary>
-    /// <param name="conditon"></param>
-    public static void GenerateZiKuList (string conditon)
+    /// <param name="condition"></param>
+    public static void GenerateZiKuList (string condition)
     {
         // Uses the same 30 as the paging overload below, so page numbers line up with the first
         // search.
         ZiKuList = new SendZiKuList
         {
             page = new Page(1,30),
-            hanzi = conditon
+            hanzi = condition
         };
     }
 
@@ -85,12 +85,12 @@ public class PostDataHelper
     /// </summary>
     /// <param name="pageIndex"></param>
     /// <returns></returns>
-    public static void GenerateZiKuList (int pageIndex, string conditon = "")
+    public static void GenerateZiKuList (int pageIndex, string condition = "")
     {
         ZiKuList = new SendZiKuList
         {
             page = new Page(pageIndex,30),
-            hanzi = conditon
+            hanzi = condition
         };
     }
 
@@ -308,7 +308,7 @@ public class PostDataHelper
     {
         // Builds a full GET URL with the id in the query string; there is no JSON body for this
         // endpoint.
-        ZiKuBoFangLing = string.Format (UrlHelper.ZiKuBoFangLiang, id);   
+        ZiKuBoFangLiang = string.Format (UrlHelper.ZiKuBoFangLiang, id);   
     }
     #endregion
 
@@ -316,15 +316,15 @@ public class PostDataHelper
     /// <summary>
     /// 获取时间戳
     /// </summary>
-    /// <param name="bflag"></param>
+    /// <param name="inSeconds"></param>
     /// <returns></returns>
-    public static long GetTimeStamp (bool bflag = true)
+    public static long GetTimeStamp (bool inSeconds = true)
     {
         // Measured from the Unix epoch in UTC. Convert.ToInt64 rounds to the nearest even value
         // rather than truncating: 12.5 s gives 12, and 13.5 s gives 14.
         TimeSpan ts = DateTime.UtcNow - new DateTime(1970,1,1,0,0,0,0);
         long ret;
-        if (bflag)
+        if (inSeconds)
             ret = Convert.ToInt64(ts.TotalSeconds);
         else
             ret = Convert.ToInt64(ts.TotalMilliseconds);

@@ -262,7 +262,7 @@ public class VedioView : View
                         // The play-count request is sent only when a video exists for the
                         // language.
                         PostDataHelper.GenerateZiKuBoFangLiang(recSuccess.Data.Id);
-                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
+                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLiang));
                     }
                     break;
                 case (int)EnumLanguage.English:
@@ -271,7 +271,7 @@ public class VedioView : View
                         StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server + recSuccess.Data.FanTiImgUrl, SetCover));
                         url = UrlHelper.Server + recSuccess.Data.FanTiShiPin;
                         PostDataHelper.GenerateZiKuBoFangLiang(recSuccess.Data.Id);
-                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
+                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLiang));
                     }
                     break;
                 case (int)EnumLanguage.FanTi:
@@ -280,7 +280,7 @@ public class VedioView : View
                         StartCoroutine(HttpHelper.GetSprite(UrlHelper.Server + recSuccess.Data.FanTiImgUrl, SetCover));
                         url = UrlHelper.Server + recSuccess.Data.FanTiShiPin;
                         PostDataHelper.GenerateZiKuBoFangLiang(recSuccess.Data.Id);
-                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLing));
+                        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.ZiKuBoFangLiang));
                     }
                     break;
             }
