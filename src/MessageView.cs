@@ -64,7 +64,7 @@ public class MessageView : View
         // The two requests run at the same time. Each callback clears and fills only its own
         // parent, so replies may arrive in either order.
         StartCoroutine(HttpHelper.SendRequest(PostDataHelper.MessageList, UrlHelper.MessageList, ResponseCallback));
-        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.MessageList, UrlHelper.OrderMessageList, ResponseCallback2));
+        StartCoroutine(HttpHelper.SendRequest(PostDataHelper.MessageList, UrlHelper.OrderMessageList, OrderResponseCallback));
 
         // Both placeholders start hidden. Only a callback that receives an empty list shows one.
         noSystemDataImage.SetActive(false);
@@ -146,7 +146,7 @@ public class MessageView : View
     /// 服务器订单消息请求响应回调
     /// </summary>
     /// <param name="msg">服务器返回数据</param>
-    private void ResponseCallback2(string msg)
+    private void OrderResponseCallback(string msg)
     {
         for (int i = 0; i < orderMessageParent.childCount; i++)
         {
