@@ -19,7 +19,7 @@ public class CourseView : View
     private Transform courseItemParent;
     [SerializeField]
     private Scrollbar courseSlider;
-    private int courseFeiLei;
+    private int scrollPositionRow;
     [SerializeField]
     private Button returnBtn;
 
@@ -46,7 +46,7 @@ public class CourseView : View
 
     protected override void Close()
     {
-        DBHelper.ModifyUserTable(courseFeiLei, courseSlider.value.ToString());
+        DBHelper.ModifyUserTable(scrollPositionRow, courseSlider.value.ToString());
         gameObject.SetActive(false);
     }
 
@@ -63,27 +63,27 @@ public class CourseView : View
         {
             case "1":
                 title.text = LanguageSettings.GetText("1108");
-                courseFeiLei = 13;
+                scrollPositionRow = 13;
                 break;
             case "2":
                 title.text = LanguageSettings.GetText("1109");
-                courseFeiLei = 14;
+                scrollPositionRow = 14;
                 break;
             case "3":
                 title.text = LanguageSettings.GetText("1110");
-                courseFeiLei = 15;
+                scrollPositionRow = 15;
                 break;
             case "4":
                 title.text = LanguageSettings.GetText("1111");
-                courseFeiLei = 16;
+                scrollPositionRow = 16;
                 break;
             case "5":
                 title.text = LanguageSettings.GetText("1112");
-                courseFeiLei = 17;
+                scrollPositionRow = 17;
                 break;
             case "6":
                 title.text = LanguageSettings.GetText("1113");
-                courseFeiLei = 18;
+                scrollPositionRow = 18;
                 break;
             default:
                 break;
@@ -94,7 +94,7 @@ public class CourseView : View
 
     protected override void GoBack()
     {
-        DBHelper.ModifyUserTable(courseFeiLei, courseSlider.value.ToString());
+        DBHelper.ModifyUserTable(scrollPositionRow, courseSlider.value.ToString());
         CloseView();
     }
 
@@ -121,7 +121,7 @@ public class CourseView : View
                 GameObject obj = Instantiate(courseItem,courseItemParent);
                 obj.GetComponent<CourseItem>().Set(rec.Data[i], ws);
             }
-            User user = DBHelper.DynamicQuery<User>(courseFeiLei);
+            User user = DBHelper.DynamicQuery<User>(scrollPositionRow);
             if (user != null)
             {
                 courseSlider.value = Convert.ToSingle(user.Status);
