@@ -107,11 +107,11 @@ public class BindPhoneView : View
         GoBack();
     }
 
-    private IEnumerator ShowPrompt(string atlas)
+    private IEnumerator ShowPrompt(string textId)
     {
         curPrompt.SetActive(true);
         promptText.font = fonts[LanguageSettings.CurrentLanguage];
-        promptText.text = LanguageSettings.GetText(atlas);
+        promptText.text = LanguageSettings.GetText(textId);
         yield return new WaitForSeconds(2f);
         curPrompt.SetActive(false);
     }

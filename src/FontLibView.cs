@@ -207,12 +207,12 @@ public class FontLibView : View
         isRefresh = true;
     }
 
-    private IEnumerator ShowPrompt(string atlas)
+    private IEnumerator ShowPrompt(string textId)
     {
         curPrompt.SetActive(true);
 
         promptText.font = fonts[LanguageSettings.CurrentLanguage];
-        promptText.text = LanguageSettings.GetText(atlas);
+        promptText.text = LanguageSettings.GetText(textId);
 
         yield return new WaitForSeconds(0.5f);
 

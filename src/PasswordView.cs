@@ -144,14 +144,13 @@ public class PasswordView : View
     /// <summary>
     /// 显示提示
     /// </summary>
-    /// <param name="atlas"></param>
+    /// <param name="textId"></param>
     /// <returns></returns>
-    private IEnumerator ShowPrompt(string atlas)
+    private IEnumerator ShowPrompt(string textId)
     {
         curPrompt.SetActive(true);
         promptText.font = fonts[LanguageSettings.CurrentLanguage];
-        // atlas is the language text key.
-        promptText.text = LanguageSettings.GetText(atlas);
+        promptText.text = LanguageSettings.GetText(textId);
 
         yield return new WaitForSeconds(2f);
         curPrompt.SetActive(false);

@@ -167,10 +167,10 @@ public class RegisterView : View
     /// Shows a localized text by key for 2 seconds. All calls share one prompt object, so an
     /// earlier coroutine can hide a newer message before its 2 seconds are up.
     /// </summary>
-    private IEnumerator ShowPrompt(string atlas)
+    private IEnumerator ShowPrompt(string textId)
     {
         curPrompt.SetActive(true);
-        promptText.text = LanguageSettings.GetText(atlas);
+        promptText.text = LanguageSettings.GetText(textId);
         yield return new WaitForSeconds(2);
         curPrompt.SetActive(false);
     }
