@@ -97,7 +97,7 @@ public class UserHelper
         // 清空token
         DBHelper.ModifyUserTable(5, "0");
         // 关闭自动登录
-        DBHelper.ModifyUserTable(1, "1");
+        DBHelper.ModifyUserTable(1, LoginTypeStr.Visitor);
         //清除用户信息
         UserID = string.Empty;
         LastLoginID = string.Empty;
@@ -106,8 +106,8 @@ public class UserHelper
         HeadImgUrl = string.Empty;
         CurrentHeadImg = null;
         ThirdPartyID = string.Empty;
-        // Reset to "1" rather than empty, so code reading it after logout sees "1".
-        LoginType = "1";
+        // Reset to Visitor rather than empty, so code reading it after logout sees Visitor.
+        LoginType = LoginTypeStr.Visitor;
         UmengManager.ProfileSignOff();
     }
     /// <summary>
