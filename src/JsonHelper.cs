@@ -6,7 +6,7 @@ public class JsonHelper
     /// <summary>
     /// The only separator is "\n", so text with "\r\n" keeps a trailing '\r' on each line.
     /// </summary>
-    private static string[] s = new string[] { "\n" };
+    private static string[] lineSeparators = new string[] { "\n" };
 
     /// <summary>
     /// LitJson throws on malformed JSON, and nothing here catches it.
@@ -73,7 +73,7 @@ public class JsonHelper
         // 1, and a trailing newline adds one.
         str = System.Text.RegularExpressions.Regex.Unescape(str);
 
-        string[] strArray = str.Split(s, System.StringSplitOptions.None);
+        string[] strArray = str.Split(lineSeparators, System.StringSplitOptions.None);
 
         return strArray.Length;
     }
@@ -88,7 +88,7 @@ public class JsonHelper
         str = System.Web.HttpUtility.HtmlDecode(str); //解码
         // Tags are removed before measuring so that they do not count toward line length.
         str = RegexHelper.StripTagsRegexCompiled(str);
-        string[] strArray = str.Split(s, System.StringSplitOptions.None);
+        string[] strArray = str.Split(lineSeparators, System.StringSplitOptions.None);
 
         int extraRow = 0;
         for (int i = 0; i < strArray.Length; i++)
